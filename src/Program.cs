@@ -28,8 +28,8 @@ class Program
                 var hostnameMap = ReadHostnameMap(hostnameMapFile);
                 logWriter.WriteLine($"{DateTime.Now} - Hostname map okundu.");
 
-                // The default comparer makes this an exact, case-sensitive match against the first
-                // column.
+                // Hostnames are case-insensitive, so the map's comparer ignores case when matching
+                // the first column.
                 if (hostnameMap.TryGetValue(currentHostname, out string newHostname))
                 {
                     ChangeComputerName(newHostname, logWriter);
@@ -48,7 +48,7 @@ class Program
 
     static Dictionary<string, string> ReadHostnameMap(string filePath)
     {
-        var hostnameMap = new Dictionary<string, string>();
+        var hostnameMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         var lines = File.ReadAllLines(filePath);
 
         foreach (var line in lines)

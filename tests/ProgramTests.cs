@@ -33,7 +33,9 @@ public class ProgramTests
     [Fact]
     public void RenamesToTheLastMappingWithOneComma()
     {
-        string folder = Run($"{Host},EARLIER\n{Host}, NEWNAME \n{Host},OTHER,x\n");
+        // The last mapping names this computer in another case: hostnames ignore case.
+        string otherCase = Host == Host.ToUpperInvariant() ? Host.ToLowerInvariant() : Host.ToUpperInvariant();
+        string folder = Run($"{Host},EARLIER\n{otherCase}, NEWNAME \n{Host},OTHER,x\n");
         string log = Log(folder);
         Assert.Contains("Hostname map okundu.", log);
         Assert.Contains("Bilgisayar adı başarıyla değiştirildi: NEWNAME", log);
