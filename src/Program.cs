@@ -73,7 +73,7 @@ class Program
         string adminPassword = "<PASSWORD>";
         SecureString securePassword = new NetworkCredential("", adminPassword).SecurePassword;
 
-        PowerShell PowerShellInstance = PowerShell.Create();
+        using PowerShell PowerShellInstance = PowerShell.Create();
         PowerShellInstance.AddCommand("Rename-Computer")
             .AddParameter("NewName", newHostname)
             .AddParameter("DomainCredential", new PSCredential(domainName, securePassword))
