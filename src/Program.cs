@@ -69,14 +69,14 @@ class Program
 
     static void ChangeComputerName(string newHostname, StreamWriter logWriter)
     {
-        string domainName = "renameadmin";
+        string adminUserName = "renameadmin";
         string adminPassword = "<PASSWORD>";
         SecureString securePassword = new NetworkCredential("", adminPassword).SecurePassword;
 
         using PowerShell PowerShellInstance = PowerShell.Create();
         PowerShellInstance.AddCommand("Rename-Computer")
             .AddParameter("NewName", newHostname)
-            .AddParameter("DomainCredential", new PSCredential(domainName, securePassword))
+            .AddParameter("DomainCredential", new PSCredential(adminUserName, securePassword))
             .AddParameter("Force");
         var results = PowerShellInstance.Invoke();
 
