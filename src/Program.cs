@@ -78,7 +78,7 @@ class Program
             .AddParameter("NewName", newHostname)
             .AddParameter("DomainCredential", new PSCredential(adminUserName, securePassword))
             .AddParameter("Force");
-        var results = PowerShellInstance.Invoke();
+        PowerShellInstance.Invoke();
 
         // Non-terminating cmdlet errors do not make Invoke throw, so failure is detected from the
         // error stream.
